@@ -1,0 +1,4 @@
+/// <summary>
+/// How a soldier holds and fires the weapon.
+/// </summary>
+public enum WeaponAnimation { Pistol, Rifle, Melee }
