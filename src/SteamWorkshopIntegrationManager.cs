@@ -402,6 +402,7 @@ public class SteamWorkshopIntegrationManager : MonoBehaviour
 		// Completion arrives through OnUploaded in CompleteUpload.
 		SteamWorkshopMain.Instance.Upload(updateItemData, null);
 		isUploading = true;
+		StartCoroutine(UploadProgress());
 		SteamWorkshopManager.instance.ActivatePanel(10);
 	}
 	/// <summary>

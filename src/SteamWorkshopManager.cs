@@ -817,10 +817,17 @@ public class SteamWorkshopManager : MonoBehaviour
         }
         else
         {
-            // Stepping back from 0 wraps to the last entry of the combined list, which is the last
-            // custom weapon.
+            // Stepping back from 0 wraps to the last entry of the combined list: the last custom
+            // weapon, or the last built-in weapon when the mod has none.
             currentPclass.startweapon = Character.weaponsData.Length + currentMod.customWeapons.Count-1;
-            classweaponLabel.text = currentMod.customWeapons[currentPclass.startweapon - Character.weaponsData.Length].name;
+            if (currentPclass.startweapon < Character.weaponsData.Length)
+            {
+                classweaponLabel.text = Character.weaponsData[currentPclass.startweapon].name;
+            }
+            else
+            {
+                classweaponLabel.text = currentMod.customWeapons[currentPclass.startweapon - Character.weaponsData.Length].name;
+            }
         }
     }
 
@@ -2114,7 +2121,7 @@ public class SteamWorkshopManager : MonoBehaviour
                 actionsGos[i].SetActive(true);
                 // The label shows the action text cut at 20 characters, so a 30-character text
                 // shows its first 20.
-                actionsGos[i].transform.GetChild(0).GetComponent<UILabel>().text = createdEvent.availableActions[i].baseTexts[0].Remove(Mathf.Min(20, createdEvent.availableActions[i].baseTexts[0].Length-1));
+                actionsGos[i].transform.GetChild(0).GetComponent<UILabel>().text = createdEvent.availableActions[i].baseTexts[0].Remove(Mathf.Min(20, createdEvent.availableActions[i].baseTexts[0].Length));
             }
             else
             {
@@ -3647,7 +3654,7 @@ public class SteamWorkshopManager : MonoBehaviour
         {
             cpath = @"E:/Soft/Steam/steamapps/common/Galaxy Squad";
         }
-        cpath = cpath.Replace("common/Galaxy Squad/Galaxy Squad_Data", "workshop/content/STEAM_APP_ID");
+        cpath = cpath.Replace("common/Galaxy Squad/Galaxy Squad_Data", "workshop/content/921710");
 
         return cpath;
     }

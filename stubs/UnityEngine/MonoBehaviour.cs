@@ -12,6 +12,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started;
+        private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
         internal void Wake()
         {
@@ -24,7 +25,12 @@ namespace UnityEngine
         // Calls a message method of the script, public or not, and logs what it throws.
         internal void Message(string method)
         {
-            MethodInfo m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            MethodInfo m;
+            if (!messages.TryGetValue((GetType(), method), out m))
+            {
+                m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                messages[(GetType(), method)] = m;
+            }
             if (m == null) return;
             try { m.Invoke(this, null); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
@@ -132,14 +138,7 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             behaviours.RemoveAll(b => b == null);
-            foreach (MonoBehaviour b in behaviours.ToArray())
-            {
-                if (b != null && !b.started && b.enabled && b.gameObject.activeInHierarchy)
-                {
-                    b.started = true;
-                    b.Message("Start");
-                }
-            }
+            StartNew();
             foreach (MonoBehaviour b in behaviours.ToArray())
             {
                 if (b != null && b.started && b.enabled && b.gameObject.activeInHierarchy) b.Message("Update");
@@ -149,7 +148,24 @@ namespace UnityEngine
                 if (!c.done && c.Ready()) c.Step();
             }
             coroutines.RemoveAll(c => c.done);
-            if (pendingLevel >= 0) Load(pendingLevel);
+            if (pendingLevel >= 0)
+            {
+                // The new level's scripts start at once, so it is whole when this frame ends.
+                Load(pendingLevel);
+                StartNew();
+            }
+        }
+
+        static void StartNew()
+        {
+            foreach (MonoBehaviour b in behaviours.ToArray())
+            {
+                if (b != null && !b.started && b.enabled && b.gameObject.activeInHierarchy)
+                {
+                    b.started = true;
+                    b.Message("Start");
+                }
+            }
         }
 
         /// <summary>Forgets every object, time and the saved settings' cache, for a new run.</summary>

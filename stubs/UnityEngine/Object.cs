@@ -135,7 +135,8 @@ namespace UnityEngine
             if (destroyed) return;
             foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyNow();
             destroyed = true;
-            foreach (Component c in components.ToArray()) RemoveComponent(c);
+            foreach (Component c in components.Skip(1).ToArray()) RemoveComponent(c);
+            transform.destroyed = true;
             if (transform.parent != null) transform.parent.children.Remove(transform);
             Scene.roots.Remove(this);
         }
