@@ -152,7 +152,9 @@ public class SteamWorkshopIntegrationManager : MonoBehaviour
 		// ShowErrorMessage.
 		if (!string.IsNullOrEmpty(p_URL))
 		{
-			m_pendingImageDownload= new WWW(p_URL);
+			// A download of its own for each row: rows load together, and one shared field would
+			// leave all but one without their image.
+			WWW m_pendingImageDownload= new WWW(p_URL);
 			yield return m_pendingImageDownload;
 			//if the m_pendingImageDownload is null then we no longer care about it (this is a fix for a bug that otherwise occurs if the object is destroyed)
 			if (m_pendingImageDownload != null)

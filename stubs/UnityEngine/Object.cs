@@ -47,7 +47,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         private bool active = true;
-        private bool awoken;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name)
@@ -75,13 +74,9 @@ namespace UnityEngine
         internal void WakeUp()
         {
             if (!activeInHierarchy) return;
-            if (!awoken)
+            foreach (Component c in components.ToArray())
             {
-                awoken = true;
-                foreach (Component c in components.ToArray())
-                {
-                    if (c is MonoBehaviour mb) mb.Wake();
-                }
+                if (c is MonoBehaviour mb) mb.Wake();
             }
             foreach (Transform child in transform.children.ToArray()) child.gameObject.WakeUp();
         }
@@ -93,7 +88,7 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type);
             c.gameObject = this;
             components.Add(c);
-            if (awoken && activeInHierarchy && c is MonoBehaviour mb) mb.Wake();
+            if (activeInHierarchy && c is MonoBehaviour mb) mb.Wake();
             return c;
         }
 
