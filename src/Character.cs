@@ -54,7 +54,7 @@ public class Character
             weapons[i].projectilesAmount = melee ? 1 : 1 + i % 3;
             weapons[i].turnsNeed = 1 + i % 2;
             weapons[i].maxAmmo = melee ? 0 : 4 + i % 4;
-            weapons[i].basicAccuracyKoefficent = 0.6f;
+            weapons[i].basicAccuracyKoefficent = 0.75f;
             weapons[i].animationType = melee ? WeaponAnimation.Melee : WeaponAnimation.Rifle;
             weapons[i].mods = "-1/-1/-1/-1";
         }

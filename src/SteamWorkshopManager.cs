@@ -3496,7 +3496,7 @@ public class SteamWorkshopManager : MonoBehaviour
             data += (int)mod.weapProfiles[i] + "/";
             // Accuracy is stored as a percentage. A coefficient of 0.85 is written as 85 and
             // divided by 100 again on load.
-            data += mod.customWeapons[i].basicAccuracyKoefficent * 100 + "/";
+            data += (int)Math.Round(mod.customWeapons[i].basicAccuracyKoefficent * 100) + "/";
             data += mod.customWeapons[i].maxAmmo + "/";
             data += mod.weapExpRadiuses[i] + "/";
             data += (mod.weapsIsExp[i]?"1":"0") + "/";

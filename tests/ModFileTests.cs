@@ -16,7 +16,7 @@ public class ModFileTests : GameTest
         mod.playerClasses.Add(new ModData.PlayerClassData { name = "Ranger", icon = 2, iconColor = 3, startweapon = 27, resourceType = 1, abilities = new[] { 1, 2, 3, 4, 5, 6, 7 } });
         Effect burn = new Effect { name = "Burn", duration = 2, healOnTurn = 3, damageOnTurn = 4, armorAdd = 5, speedAdd = 6, damageAdd = 7, accuracyAdd = 8, dodgeAdd = 9, stun = true, oneAtATime = true, removedWithDamage = true };
         mod.playersAbilities.Add(new ModData.AbilityData { name = "Blast", resourceCost = 3, apCost = 1, oneTimeUse = true, type = ModData.AbilityType.Grenade, icon = 4, abilitySpecData = new[] { 1, 2, 3, 4, 5, 6, 7, 8 }, addEffect = true, addedEffect = burn });
-        mod.customWeapons.Add(new Weapon { name = "Blaster", basicDamage = 7, projectilesAmount = 2, turnsNeed = 1, basicAccuracyKoefficent = 0.85f, maxAmmo = 6, requireFullturns = true, model = 2, bulletNumber = 12, icon = "Rifle1" });
+        mod.customWeapons.Add(new Weapon { name = "Blaster", basicDamage = 7, projectilesAmount = 2, turnsNeed = 1, basicAccuracyKoefficent = 0.6f, maxAmmo = 6, requireFullturns = true, model = 2, bulletNumber = 12, icon = "Rifle1" });
         mod.weapCredCosts.Add(30);
         mod.weapEffects.Add(burn);
         mod.weapExpRadiuses.Add(3);
@@ -74,7 +74,7 @@ public class ModFileTests : GameTest
         Assert.Equal(burn, a.addedEffect);
 
         Weapon w = Assert.Single(m.customWeapons);
-        Assert.Equal(("Blaster", 7, 2, 1, 0.85f, 6, true, 2, 12, "Rifle1"), (w.name, w.basicDamage, w.projectilesAmount, w.turnsNeed, w.basicAccuracyKoefficent, w.maxAmmo, w.requireFullturns, w.model, w.bulletNumber, w.icon));
+        Assert.Equal(("Blaster", 7, 2, 1, 0.6f, 6, true, 2, 12, "Rifle1"), (w.name, w.basicDamage, w.projectilesAmount, w.turnsNeed, w.basicAccuracyKoefficent, w.maxAmmo, w.requireFullturns, w.model, w.bulletNumber, w.icon));
         Assert.Equal((27, "-1/-1/-1/-1", 1, WeaponAnimation.Rifle, true, 0f), (w.id, w.mods, w.accuracyToRangeType, w.animationType, w.oneSound, w.projectilesCooldown));
         Assert.Equal((30, 3, true, 5, true, SteamWorkshopManager.WeaponProfile.Shotgun), (m.weapCredCosts[0], m.weapExpRadiuses[0], m.weapsIsExp[0], m.weapSkins[0], m.weapIsAddEff[0], m.weapProfiles[0]));
         Assert.Equal(burn, m.weapEffects[0]);
