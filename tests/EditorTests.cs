@@ -12,10 +12,7 @@ public class EditorTests : GameTest
     {
         Start(1);
         SteamWorkshopManager.instance.SaveMod(new ModData { name = "Alpha" });
-        SteamWorkshopManager.instance.SaveMod(new ModData { name = "Beta" });
-        Directory.CreateDirectory(Path.Combine(Data, "5"));
-        File.Move(Path.Combine(Persistent, "Beta", "Beta.xml"), Path.Combine(Data, "5", "Beta.xml"));
-        Directory.Delete(Path.Combine(Persistent, "Beta"));
+        SubscribedPack(new ModData { name = "Beta" }, "5");
         PlayerPrefs.SetInt("AlphaisOwn", 1);
         Run("level 1");
     }

@@ -22,6 +22,15 @@ public abstract class GameTest : IDisposable
 
     protected string Run(params string[] lines) { return string.Concat(lines.Select(Commands.Run)); }
 
+    /// <summary>Saves the mod with the editor, then moves its file into the workshop folder as item id.</summary>
+    protected void SubscribedPack(ModData mod, string id)
+    {
+        SteamWorkshopManager.instance.SaveMod(mod);
+        Directory.CreateDirectory(Path.Combine(Data, id));
+        File.Move(Path.Combine(Persistent, mod.name, mod.name + ".xml"), Path.Combine(Data, id, mod.name + ".xml"));
+        Directory.Delete(Path.Combine(Persistent, mod.name));
+    }
+
     protected static T Find<T>(string path) where T : class { return Commands.Find(path).GetComponent<T>(); }
 
     protected static string Label(string path) { return Find<UILabel>(path).text; }

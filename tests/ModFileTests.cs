@@ -48,6 +48,16 @@ public class ModFileTests : GameTest
         return ModImplementationManager.instance.mods;
     }
 
+    /// <summary>Nothing loads without the preference or with 0; with 1 the one mod loads.</summary>
+    ModData LoadedOnlyWhenEnabled(string preference)
+    {
+        Assert.Empty(LoadedAtGameStart());
+        PlayerPrefs.SetInt(preference, 0);
+        Assert.Empty(LoadedAtGameStart());
+        PlayerPrefs.SetInt(preference, 1);
+        return Assert.Single(LoadedAtGameStart());
+    }
+
     [Fact]
     public void SavedModLoadsBackWithEveryFieldOnlyWhenEnabled()
     {
@@ -55,11 +65,7 @@ public class ModFileTests : GameTest
         SteamWorkshopManager.instance.SaveMod(FullMod("Pack"));
         Assert.True(File.Exists(Path.Combine(Persistent, "Pack", "Pack.xml")));
 
-        Assert.Empty(LoadedAtGameStart());
-        PlayerPrefs.SetInt("PackisOwn", 0);
-        Assert.Empty(LoadedAtGameStart());
-        PlayerPrefs.SetInt("PackisOwn", 1);
-        ModData m = Assert.Single(LoadedAtGameStart());
+        ModData m = LoadedOnlyWhenEnabled("PackisOwn");
 
         Assert.Equal("Pack/Pack", m.name);
         Assert.True(m.isActivated);
@@ -102,17 +108,10 @@ public class ModFileTests : GameTest
     public void WorkshopPackLoadsOnlyWhenEnabledAndPassesOverItsItemInfo()
     {
         Start(1);
-        SteamWorkshopManager.instance.SaveMod(FullMod("Pack"));
-        string item = Directory.CreateDirectory(Path.Combine(Data, "77")).FullName;
-        File.WriteAllText(Path.Combine(item, "WorkshopItemInfo.xml"), "<WorkshopItemInfo><title>Pack</title></WorkshopItemInfo>");
-        File.Move(Path.Combine(Persistent, "Pack", "Pack.xml"), Path.Combine(item, "Pack.xml"));
-        Directory.Delete(Path.Combine(Persistent, "Pack"));
+        SubscribedPack(FullMod("Pack"), "77");
+        File.WriteAllText(Path.Combine(Data, "77", "WorkshopItemInfo.xml"), "<WorkshopItemInfo><title>Pack</title></WorkshopItemInfo>");
 
-        Assert.Empty(LoadedAtGameStart());
-        PlayerPrefs.SetInt("Pack", 0);
-        Assert.Empty(LoadedAtGameStart());
-        PlayerPrefs.SetInt("Pack", 1);
-        ModData m = Assert.Single(LoadedAtGameStart());
+        ModData m = LoadedOnlyWhenEnabled("Pack");
         Assert.Equal("Pack", m.name);
         Assert.Equal("Blaster", m.customWeapons[0].name);
         Assert.DoesNotContain(UnityEngine.Debug.messages, l => l.Contains("Exception"));
@@ -128,10 +127,7 @@ public class ModFileTests : GameTest
         string file = Path.Combine(Persistent, "Bad", "Bad.xml");
         File.WriteAllText(file, File.ReadAllText(file).Replace("<data>0/", "<data>x/"));
         PlayerPrefs.SetInt("BadisOwn", 1);
-        SteamWorkshopManager.instance.SaveMod(FullMod("Pack"));
-        string item = Directory.CreateDirectory(Path.Combine(Data, "77")).FullName;
-        File.Move(Path.Combine(Persistent, "Pack", "Pack.xml"), Path.Combine(item, "Pack.xml"));
-        Directory.Delete(Path.Combine(Persistent, "Pack"));
+        SubscribedPack(FullMod("Pack"), "77");
         PlayerPrefs.SetInt("Pack", 1);
 
         Assert.Empty(LoadedAtGameStart());

@@ -31,7 +31,6 @@ namespace LapinerTools.Steam.Data
 
     public class WorkshopItemList
     {
-        public uint Page;
         public uint PagesItems;
         public List<WorkshopItem> Items = new List<WorkshopItem>();
     }

@@ -60,7 +60,6 @@ namespace LapinerTools.Steam
         {
             List<ulong> ids = ItemIds();
             WorkshopItemList list = new WorkshopItemList();
-            list.Page = page;
             list.PagesItems = (uint)Math.Max(1, (ids.Count + ITEMS_PER_PAGE - 1) / ITEMS_PER_PAGE);
             foreach (ulong id in ids.Skip((int)(page - 1) * ITEMS_PER_PAGE).Take(ITEMS_PER_PAGE)) list.Items.Add(ToItem(id, ReadRecord(id)));
             WorkshopItemListEventArgs args = new WorkshopItemListEventArgs { ItemList = list };

@@ -13,7 +13,6 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-        public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public override string ToString()
         {
             return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", x, y, z);
@@ -56,8 +55,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        internal static System.Random generator = new System.Random();
-        public static void InitState(int seed) { generator = new System.Random(seed); }
+        private static readonly System.Random generator = new System.Random();
         /// <summary>The maximum is left out, as in Unity's int Range.</summary>
         public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
     }
@@ -86,16 +84,10 @@ namespace UnityEngine
     {
         /// <summary>Every message logged since the last Scene.Reset, as Unity's console keeps them.</summary>
         public static readonly List<string> messages = new List<string>();
-        public static bool echo;
 
         public static void Log(object message) { Write(Convert.ToString(message, CultureInfo.InvariantCulture)); }
-        public static void LogError(object message) { Write("Error: " + message); }
         public static void LogException(Exception e) { Write(e.GetType().Name + ": " + e.Message.Replace('\n', ' ')); }
 
-        private static void Write(string line)
-        {
-            messages.Add(line);
-            if (echo) Console.WriteLine(line);
-        }
+        private static void Write(string line) { messages.Add(line); }
     }
 }

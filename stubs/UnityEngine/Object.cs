@@ -36,8 +36,7 @@ namespace UnityEngine
         public static Object Instantiate(Object original)
         {
             if (original is GameObject go) { GameObject copy = go.Clone(null); copy.WakeUp(); return copy; }
-            if (original is Component c) return ((GameObject)Instantiate(c.gameObject)).GetComponent(c.GetType());
-            throw new ArgumentException("Only game objects and components can be instantiated");
+            throw new ArgumentException("Only game objects can be instantiated");
         }
 
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -48,7 +47,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         private bool active = true;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;

@@ -41,8 +41,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out int v) ? v : defaultValue;
         }
 
-        public static int GetInt(string key) { return GetInt(key, 0); }
-
         public static void SetInt(string key, int value)
         {
             Values[key] = value;

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class iTween
 {
-    public enum EaseType { linear, easeInQuad, easeOutQuad, easeInOutQuad }
+    public enum EaseType { linear }
 
     public static Hashtable Hash(params object[] args)
     {
