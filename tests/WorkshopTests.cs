@@ -30,11 +30,11 @@ public class WorkshopTests : GameTest
 
     string[] Rows()
     {
-        Transform rows = Commands().transform;
+        Transform rows = ListParent().transform;
         return Enumerable.Range(0, rows.childCount).Select(i => rows.GetChild(i).Find("name").GetComponent<UILabel>().text).ToArray();
     }
 
-    static GameObject Commands() { return Example.Commands.Find(W + "listItemsParent"); }
+    static GameObject ListParent() { return Example.Commands.Find(W + "listItemsParent"); }
 
     static string Hud() { return string.Join("|", Find<HUDText>(W + "errorMessage").Shown.Select(e => e.text)); }
 

@@ -128,7 +128,7 @@ namespace UnityEngine
             {
                 if (!kept.Contains(root)) root.DestroyNow();
             }
-            coroutines.RemoveAll(c => true);
+            coroutines.Clear();
             pendingLevel = -1;
             levelBuilder(level);
         }
