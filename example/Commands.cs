@@ -152,10 +152,10 @@ namespace Example
             else if (value is IList list && !(value is string))
             {
                 output.AppendLine(indent + name + " = [" + list.Count + "]");
-                if (depth < 3) for (int i = 0; i < list.Count; i++) Describe(i.ToString(), list[i], depth + 1, output);
+                if (depth < 5) for (int i = 0; i < list.Count; i++) Describe(i.ToString(), list[i], depth + 1, output);
             }
             else if (value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum
-                || value is Vector3 || value is Quaternion || value is Color || depth >= 3)
+                || value is Vector3 || value is Quaternion || value is Color || depth >= 5)
             {
                 output.AppendLine(indent + name + " = " + (value is string ? "\"" + Escape((string)value) + "\"" : Convert.ToString(value, CultureInfo.InvariantCulture) ?? "null"));
             }

@@ -120,13 +120,14 @@ namespace Example
                 GameObject buttons = new GameObject("StationButtons");
                 buttons.SetActive(false);
                 roots.Add(buttons);
-                // Type, the model shown and the model hidden by each station button.
-                var table = new[] { (StationButton.StationButtonType.ReturnToShip, 0, 0), (StationButton.StationButtonType.Bar, 1, 0),
-                    (StationButton.StationButtonType.ShipService, 2, 0), (StationButton.StationButtonType.WeaponsShop, 3, 0),
-                    (StationButton.StationButtonType.ReturnToStation, 0, 1) };
-                foreach (var (type, shown, hidden) in table)
+                // Name, type, the model shown and the model hidden by each station button. The bar has
+                // a return button of its own; the shops re-point the shared one.
+                var table = new[] { ("ReturnToShip", StationButton.StationButtonType.ReturnToShip, 0, 0), ("Bar", StationButton.StationButtonType.Bar, 1, 0),
+                    ("ShipService", StationButton.StationButtonType.ShipService, 2, 0), ("WeaponsShop", StationButton.StationButtonType.WeaponsShop, 3, 0),
+                    ("ReturnFromBar", StationButton.StationButtonType.ReturnToStation, 0, 1), ("ReturnToStation", StationButton.StationButtonType.ReturnToStation, 0, 0) };
+                foreach (var (name, type, shown, hidden) in table)
                 {
-                    GameObject go = new GameObject(type.ToString());
+                    GameObject go = new GameObject(name);
                     go.transform.SetParent(buttons.transform);
                     go.AddComponent<Collider>();
                     StationButton button = go.AddComponent<StationButton>();

@@ -301,7 +301,7 @@ public class SteamWorkshopIntegrationManager : MonoBehaviour
 			currentlySubscribingTo = currentLoadedList.Items[index];
 			go.transform.Find("Subscribe").GetComponentInChildren<UILabel>().text = "sub";
 			isDownloading = true;
-			// Polls until CompleteInstallation clears isDownloading.
+			// Polls until CompleteInstallation or CompleteUnsub clears isDownloading.
 			StartCoroutine(DownloadProgress(go.GetComponentInChildren<UISlider>()));
 		}
 		else
@@ -313,8 +313,10 @@ public class SteamWorkshopIntegrationManager : MonoBehaviour
 	
 	public void CompleteUnsub(WorkshopItemEventArgs args)
 	{
-		if(args.Item.IsInstalled)
+		// Unsubscribing from the item still downloading ends that download.
+		if(args.Item == currentlySubscribingTo)
 		{
+			isDownloading = false;
 		}
 	}
 	public void CompleteSubscription(WorkshopItemEventArgs args)

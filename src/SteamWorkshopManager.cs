@@ -289,7 +289,7 @@ public class SteamWorkshopManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Removes the mod's folder, its bare-name PlayerPrefs key and its list entry, then redraws,
+    /// Removes the mod's folder, its PlayerPrefs keys and its list entry, then redraws,
     /// which renumbers the buttons.
     /// </summary>
     public void DeleteMod(GameObject go)
@@ -305,9 +305,7 @@ public class SteamWorkshopManager : MonoBehaviour
         int posToDel = -1;
         for (int i = 0; i < dirs.Length; i++)
         {
-            // Contains matches any folder path that includes the mod name. When several match, the
-            // last one in the listing is deleted.
-            if (dirs[i].Contains(mods[num].name))
+            if (System.IO.Path.GetFileName(dirs[i]) == mods[num].name)
             {
                 posToDel = i;
             }
@@ -320,6 +318,10 @@ public class SteamWorkshopManager : MonoBehaviour
         if (PlayerPrefs.HasKey(mods[num].name))
         {
             PlayerPrefs.DeleteKey(mods[num].name);
+        }
+        if (PlayerPrefs.HasKey(mods[num].name + "isOwn"))
+        {
+            PlayerPrefs.DeleteKey(mods[num].name + "isOwn");
         }
 
         mods.RemoveAt(num);
@@ -714,6 +716,7 @@ public class SteamWorkshopManager : MonoBehaviour
         }
         pClassICon.spriteName = classPossibleIcons[currentPclass.icon];
         pclassColorSprite.color = classPossibleColors[currentPclass.iconColor];
+        pClassICon.color = classPossibleColors[currentPclass.iconColor];
     }
 
     public void NextPClassIcon ()
@@ -976,8 +979,8 @@ public class SteamWorkshopManager : MonoBehaviour
         if (currentAbility.type == ModData.AbilityType.Self) { abTypesSubPanels[1].SetActive(true); }
 
         // Changing type resets the inputs of the new type to defaults. These values reach
-        // abilitySpecData only when ReturnFromAbility reads the inputs back. The buff effect index
-        // is the exception, since it is reset in the data directly.
+        // abilitySpecData only when ReturnFromAbility reads the inputs back. The effect indices
+        // are the exception, since they are reset in the data directly.
         switch (currentAbility.type)
         {
             case ModData.AbilityType.Attack:
@@ -1012,6 +1015,8 @@ public class SteamWorkshopManager : MonoBehaviour
                 abDirectDamage.value = "0";
                 abDirectPsi.value = "0";
                 abDirectAddEffect.value = false;
+                abDirectSpecEffectLabel.text = directSpecEffectNames[0];
+                currentAbility.abilitySpecData[2] = 0;
                 for (int i = 0; i < specEffectsBuff.Length; i++)
                 {
                     specEffectsBuff[i].SetActive(false);
@@ -1028,6 +1033,8 @@ public class SteamWorkshopManager : MonoBehaviour
                 abGrenadeThrowRange.value = "0";
                 abGreanadeAddEffect.value = false;
                 abGrenadeAreaEffect.value = false;
+                abGrenadeSpecEffectLabel.text = grenadeSpecEffectNames[0];
+                currentAbility.abilitySpecData[4] = 0;
                 for (int i = 0; i < specEffectsBuff.Length; i++)
                 {
                     specEffectsBuff[i].SetActive(false);
@@ -1090,6 +1097,8 @@ public class SteamWorkshopManager : MonoBehaviour
                 abDirectDamage.value = "0";
                 abDirectPsi.value = "0";
                 abDirectAddEffect.value = false;
+                abDirectSpecEffectLabel.text = directSpecEffectNames[0];
+                currentAbility.abilitySpecData[2] = 0;
                 for (int i = 0; i < specEffectsBuff.Length; i++)
                 {
                     specEffectsBuff[i].SetActive(false);
@@ -1106,6 +1115,8 @@ public class SteamWorkshopManager : MonoBehaviour
                 abGrenadeThrowRange.value = "0";
                 abGreanadeAddEffect.value = false;
                 abGrenadeAreaEffect.value = false;
+                abGrenadeSpecEffectLabel.text = grenadeSpecEffectNames[0];
+                currentAbility.abilitySpecData[4] = 0;
                 for (int i = 0; i < specEffectsBuff.Length; i++)
                 {
                     specEffectsBuff[i].SetActive(false);
@@ -1349,6 +1360,7 @@ public class SteamWorkshopManager : MonoBehaviour
         isExplosive = false;
         expRadius = 0;
         weapAddEff = false;
+        weapEffect = new Effect();
         credCostWeap = 10;
         weaponSkin = 0;
         RefreshWeaponWindow();
@@ -1362,7 +1374,7 @@ public class SteamWorkshopManager : MonoBehaviour
         weapInputs[2].value = currentWeapon.basicDamage.ToString();
         weapInputs[3].value = currentWeapon.projectilesAmount.ToString();
         // The window shows accuracy as a percentage, so a coefficient of 1 shows 100.
-        weapInputs[4].value = (currentWeapon.basicAccuracyKoefficent * 100).ToString();
+        weapInputs[4].value = ((int)Math.Round(currentWeapon.basicAccuracyKoefficent * 100)).ToString();
         weapInputs[5].value = currentWeapon.maxAmmo.ToString();
         weapInputs[6].value = expRadius.ToString();
 
@@ -2371,6 +2383,12 @@ public class SteamWorkshopManager : MonoBehaviour
         battleAction.value = createdEvent.availableActions[actionToEdit].battle >= 0;
         battleDataSp.SetActive(createdEvent.availableActions[actionToEdit].battle >= 0);
         secondaryActionsSp.SetActive(!createdEvent.availableActions[actionToEdit].returnAction);
+        if (createdEvent.availableActions[actionToEdit].battle >= 0)
+        {
+            battleMapTypeLabel.text = mapTypes[createdEvent.availableActions[actionToEdit].battle];
+            battleMissionTypeLabel.text = createdEvent.availableActions[actionToEdit].possibleMissions[0].ToString();
+            battleEnemiesLabel.text = createdEvent.availableActions[actionToEdit].possibleEnemies[0].ToString();
+        }
         for (int i = 0; i < successActionGos.Length; i++)
         {
             if (i < createdEvent.availableActions[actionToEdit].successActions.Length)

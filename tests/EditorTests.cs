@@ -60,18 +60,22 @@ public class EditorTests : GameTest
     public void ActivatesEditsAndDeletesAnOwnMod()
     {
         Start(1);
-        NewMod("Alpha");
+        SteamWorkshopManager.instance.SaveMod(new ModData { name = "Alpha" });
+        NewMod("Al");
         Run("call SteamWorkshopManager ReturnToAllMods", "toggle " + M + "modsParent/0 on", "call SteamWorkshopManager OnModActive " + M + "modsParent/0");
-        Assert.Equal(1, PlayerPrefs.GetInt("AlphaisOwn", 0));
+        Assert.Equal("Al", Label(M + "modsParent/0/name"));
+        Assert.Equal(1, PlayerPrefs.GetInt("AlisOwn", 0));
         Run("toggle " + M + "modsParent/0 off", "call SteamWorkshopManager OnModActive " + M + "modsParent/0");
-        Assert.Equal(0, PlayerPrefs.GetInt("AlphaisOwn", 1));
+        Assert.Equal(0, PlayerPrefs.GetInt("AlisOwn", 1));
 
         Run("call SteamWorkshopManager EditMod " + M + "modsParent/0");
         Assert.True(Shown(M + "panels/2"));
-        Assert.Equal("Alpha", Find<UIInput>(M + "modNameInput").value);
+        Assert.Equal("Al", Find<UIInput>(M + "modNameInput").value);
 
         Run("call SteamWorkshopManager ReturnToAllMods", "call SteamWorkshopManager DeleteMod " + M + "modsParent/0");
-        Assert.False(Directory.Exists(Path.Combine(Persistent, "Alpha")));
+        Assert.False(Directory.Exists(Path.Combine(Persistent, "Al")));
+        Assert.True(Directory.Exists(Path.Combine(Persistent, "Alpha")));
+        Assert.False(PlayerPrefs.HasKey("AlisOwn"));
         Assert.Null(Scene.Find(M + "modsParent/0"));
     }
 
@@ -113,6 +117,8 @@ public class EditorTests : GameTest
         Run("call SteamWorkshopManager ReturnToModInfo", "call SteamWorkshopManager DeleteContent " + M + "modContentParent/0");
         Assert.Empty(SteamWorkshopManager.instance.currentMod.playerClasses);
         Assert.Null(Scene.Find(M + "modContentParent/0"));
+        Run("call SteamWorkshopManager NewSoldierClass");
+        Assert.Equal(SteamWorkshopManager.classPossibleColors[0], Find<UISprite>(M + "pClassICon").color);
     }
 
     [Fact]
@@ -143,14 +149,21 @@ public class EditorTests : GameTest
         Assert.True(Shown(M + "panels/5"));
         Run("type " + M + "effectInputs/0 3", "type " + M + "effectInputs/8 Burn", "toggle " + M + "effectStun on", "call SteamWorkshopManager ReturnFromEffect");
         Assert.True(Shown(M + "panels/4"));
-        Run("call SteamWorkshopManager NextAbType", "call SteamWorkshopManager NextSpecEffectAbilityBuffType", "type " + M + "abBuffHeal 6");
+        ModData.AbilityData a = SteamWorkshopManager.instance.currentAbility;
+        Run("call SteamWorkshopManager NextAbType", "call SteamWorkshopManager NextSpecEffectAbilityBuffType", "call SteamWorkshopManager NextAbType");
+        Assert.Equal((0, SteamWorkshopManager.DirectSpecEffectsNames[0]), (a.abilitySpecData[2], Label(M + "abDirectSpecEffectLabel")));
+        Run("call SteamWorkshopManager NextAbType", "call SteamWorkshopManager NextSpecEffectAbilityGrenadeType", "call SteamWorkshopManager NextAbType",
+            "call SteamWorkshopManager PrevAbType");
+        Assert.Equal((0, SteamWorkshopManager.GrenadeEffectsResourceNames[0]), (a.abilitySpecData[4], Label(M + "abGrenadeSpecEffectLabel")));
+        Run("call SteamWorkshopManager PrevAbType", "call SteamWorkshopManager PrevAbType", "call SteamWorkshopManager NextSpecEffectAbilityBuffType",
+            "type " + M + "abBuffHeal 6");
         Assert.Equal("Ally", Label(M + "abilityTypeLabel"));
         Assert.True(Shown(M + "abTypesSubPanels/1"));
         Assert.Equal(SteamWorkshopManager.BuffSpecEffectsNames[1], Label(M + "abBuffSpecEffectLabel"));
         Run("type " + M + "abilityNameInput Heal", "call SteamWorkshopManager ReturnFromAbility");
 
         Assert.Equal("Player ability: Heal", Label(M + "modContentParent/0/name"));
-        ModData.AbilityData a = SteamWorkshopManager.instance.currentMod.playersAbilities[0];
+        a = SteamWorkshopManager.instance.currentMod.playersAbilities[0];
         Assert.Equal((ModData.AbilityType.Ally, 1, 1, 6, 1), (a.type, a.apCost, a.icon, a.abilitySpecData[0], a.abilitySpecData[2]));
         Assert.Equal((3, "Burn", true), (a.addedEffect.duration, a.addedEffect.name, a.addedEffect.stun));
     }
@@ -173,14 +186,19 @@ public class EditorTests : GameTest
         Assert.True(Shown(M + "weaponModels/1"));
         Assert.False(Shown(M + "weaponModels/0"));
         Assert.Equal(1, Find<WeaponSkin>(M + "weaponModels/1").skin);
-        Run("type " + M + "weapInputs/0 Blaster", "type " + M + "weapInputs/4 85", "call SteamWorkshopManager ReturnFromWeapon");
+        Run("type " + M + "weapInputs/0 Blaster", "type " + M + "weapInputs/4 60", "call SteamWorkshopManager ReturnFromWeapon");
 
         Assert.Equal("Weapon: Blaster", Label(M + "modContentParent/0/name"));
         Assert.False(Shown(M + "weaponModels/1"));
         ModData mod = SteamWorkshopManager.instance.currentMod;
         Weapon w = mod.customWeapons[0];
-        Assert.Equal(("Rifle1", 1, 1, 1, 0.85f, WeaponAnimation.Pistol), (w.icon, w.turnsNeed, w.model, w.bulletNumber, w.basicAccuracyKoefficent, w.animationType));
+        Assert.Equal(("Rifle1", 1, 1, 1, 0.6f, WeaponAnimation.Pistol), (w.icon, w.turnsNeed, w.model, w.bulletNumber, w.basicAccuracyKoefficent, w.animationType));
         Assert.Equal((SteamWorkshopManager.WeaponProfile.Pistol, 1, true, 4), (mod.weapProfiles[0], mod.weapSkins[0], mod.weapIsAddEff[0], mod.weapEffects[0].healOnTurn));
+
+        Run("call SteamWorkshopManager EditPlayerClass " + M + "modContentParent/0");
+        Assert.Equal("60", Find<UIInput>(M + "weapInputs/4").value);
+        Run("call SteamWorkshopManager ReturnFromWeapon", "call SteamWorkshopManager CreateNewWeapon", "call SteamWorkshopManager ReturnFromWeapon");
+        Assert.Equal(0, mod.weapEffects[1].healOnTurn);
     }
 
     [Fact]
@@ -235,8 +253,9 @@ public class EditorTests : GameTest
         Assert.False(Shown(M + "actionsGos/1"));
         Assert.True(Shown(M + "actionInfoSp"));
         Assert.Equal("Simple exit action", Find<UIInput>(M + "actionDescriptionInput").value);
-        Run("toggle " + M + "exitAction off", "toggle " + M + "battleAction on", "call SteamWorkshopManager CheckActionToggles",
-            "call SteamWorkshopManager NextBattleType", "call SteamWorkshopManager NextMissionType", "call SteamWorkshopManager NextEnemiesType",
+        Run("toggle " + M + "exitAction off", "toggle " + M + "battleAction on", "call SteamWorkshopManager CheckActionToggles");
+        Assert.Equal(("Forest", "KillEveryone", "Bandits"), (Label(M + "battleMapTypeLabel"), Label(M + "battleMissionTypeLabel"), Label(M + "battleEnemiesLabel")));
+        Run("call SteamWorkshopManager NextBattleType", "call SteamWorkshopManager NextMissionType", "call SteamWorkshopManager NextEnemiesType",
             "call SteamWorkshopManager AddSuccessAction", "call SteamWorkshopManager NextResultType", "call SteamWorkshopManager AddNewResult",
             "call SteamWorkshopManager AddFailAction", "call SteamWorkshopManager AddNewResult",
             "call SteamWorkshopManager AddSuccessResult", "call SteamWorkshopManager AddNewResult",

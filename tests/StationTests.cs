@@ -29,15 +29,10 @@ public class StationTests : GameTest
         Run("call StationButtons/Bar OnMouseExit");
         Assert.False(Shown("StationButtons/Bar/selectionEffect"));
 
-        Run("call StationButtons/Bar OnMouseDown");
+        Run("call StationButtons/ShipService OnMouseDown");
         Assert.Equal(1, Played("sound6"));
         Assert.False(Shown("GameManager/panels/0"));
         Run("wait 1.2");
-        Assert.True(Shown("GameManager/premadeModels/1"));
-        Assert.False(Shown("GameManager/premadeModels/0"));
-        Assert.Equal("(10, 2, -5)", GameCameraMovement.instance.transform.position.ToString());
-
-        Run("call StationButtons/ShipService OnMouseDown", "wait 1.2");
         Assert.True(Shown("GameManager/panels/1"));
         Assert.Equal("30/50", Label("GameManager/energyLabel"));
         Assert.Equal((0, 2), (GameManager.instance.sharedReturnButton.activationModel, GameManager.instance.sharedReturnButton.deactiovationModel));
@@ -46,6 +41,14 @@ public class StationTests : GameTest
         Assert.False(Shown("GameManager/premadeModels/2"));
         Assert.True(Shown("GameManager/stationQuickMenuGo"));
         Assert.True(Shown("GameManager/panels/0"));
+
+        Run("call StationButtons/Bar OnMouseDown", "wait 1.2");
+        Assert.True(Shown("GameManager/premadeModels/1"));
+        Assert.False(Shown("GameManager/premadeModels/0"));
+        Assert.Equal("(10, 2, -5)", GameCameraMovement.instance.transform.position.ToString());
+        Run("call StationButtons/ReturnFromBar CLickByButton", "wait 1.2");
+        Assert.True(Shown("GameManager/premadeModels/0"));
+        Assert.False(Shown("GameManager/premadeModels/1"));
 
         Run("call StationButtons/WeaponsShop OnMouseDown", "wait 1.2");
         Assert.True(Shown("GameManager/panels/2"));

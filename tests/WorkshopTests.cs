@@ -142,16 +142,18 @@ public class WorkshopTests : GameTest
     }
 
     [Fact]
-    public void IgnoresASecondSubscriptionWhileOneDownloads()
+    public void IgnoresASecondSubscriptionWhileOneDownloadsUnlessItIsUnsubscribed()
     {
         Start(1);
         Publish("A1", "A2");
         Run("call SteamWorkshopIntegrationManager OpenBrowseWindow", "call SteamWorkshopIntegrationManager Subscribe " + W + "listItemsParent/0",
             "call SteamWorkshopIntegrationManager Subscribe " + W + "listItemsParent/1");
         Assert.Equal("+", Label(W + "listItemsParent/1/Subscribe/label"));
-        Run("wait 2.5");
-        Assert.Single(Directory.GetDirectories(Data));
+        Run("call SteamWorkshopIntegrationManager Subscribe " + W + "listItemsParent/0", "wait 1");
+        Assert.False(Shown(W + "listItemsParent/0/slider"));
         Run("call SteamWorkshopIntegrationManager Subscribe " + W + "listItemsParent/1", "wait 2.5");
+        Assert.True(File.Exists(Path.Combine(Directory.GetDirectories(Data).Single(), "A2.xml")));
+        Run("call SteamWorkshopIntegrationManager Subscribe " + W + "listItemsParent/0", "wait 2.5");
         Assert.Equal(2, Directory.GetDirectories(Data).Length);
     }
 }
