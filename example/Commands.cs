@@ -16,6 +16,8 @@ namespace Example
     public static class Commands
     {
         public const float FRAME = 1f / 60f;
+        /// <summary>How many levels of fields inspect shows.</summary>
+        public const int INSPECT_DEPTH = 5;
 
         /// <summary>Lays out the folder, points the stand-ins at it and loads the level.</summary>
         public static string Start(string folder, int level)
@@ -152,10 +154,10 @@ namespace Example
             else if (value is IList list && !(value is string))
             {
                 output.AppendLine(indent + name + " = [" + list.Count + "]");
-                if (depth < 5) for (int i = 0; i < list.Count; i++) Describe(i.ToString(), list[i], depth + 1, output);
+                if (depth < INSPECT_DEPTH) for (int i = 0; i < list.Count; i++) Describe(i.ToString(), list[i], depth + 1, output);
             }
             else if (value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum
-                || value is Vector3 || value is Quaternion || value is Color || depth >= 5)
+                || value is Vector3 || value is Quaternion || value is Color || depth >= INSPECT_DEPTH)
             {
                 output.AppendLine(indent + name + " = " + (value is string ? "\"" + Escape((string)value) + "\"" : Convert.ToString(value, CultureInfo.InvariantCulture) ?? "null"));
             }
