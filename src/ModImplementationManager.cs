@@ -48,7 +48,9 @@ public class ModImplementationManager : MonoBehaviour
             {
                 if (PlayerPrefs.GetInt(realName + "isOwn", 0) == 1)
                 {
-                    LoadMod(dirs[i]);
+                    // A pack that fails to load is skipped, and the packs after it still load.
+                    try { LoadMod(dirs[i]); }
+                    catch (System.Exception e) { Debug.LogException(e); }
                 }
             }
         }
@@ -62,7 +64,8 @@ public class ModImplementationManager : MonoBehaviour
                 continue;
             if (System.IO.Directory.GetFiles(dirs[i], "*.xml").Length==0)
                 continue;
-            LoadSubscribedMod(dirs[i]);
+            try { LoadSubscribedMod(dirs[i]); }
+            catch (System.Exception e) { Debug.LogException(e); }
         }
     }
     /// <summary>
@@ -84,7 +87,7 @@ public class ModImplementationManager : MonoBehaviour
     /// <summary>
     /// Reads one local pack. Each record's data string holds positional fields separated by '/'. A
     /// field that is too short or not an integer throws out of this method before mods.Add, so the
-    /// pack is not added. The same exception also ends the loop in LoadData.
+    /// pack is not added. LoadData logs the exception and goes on with the next pack.
     /// </summary>
     void LoadMod(string dname)
     {

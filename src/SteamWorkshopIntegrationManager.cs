@@ -74,6 +74,8 @@ public class SteamWorkshopIntegrationManager : MonoBehaviour
 		}
 		else
 		{
+			loading.SetActive(false);
+			listItemsParent.SetActive(true);
 			ShowErrorMessage(p_itemListArgs.ErrorMessage);
 		}
 	}
@@ -263,6 +265,10 @@ public class SteamWorkshopIntegrationManager : MonoBehaviour
 		{
 			SteamWorkshopMain.Instance.OnItemListLoaded -= SetItems;
 			SteamWorkshopMain.Instance.OnError -= ShowErrorMessage;
+			SteamWorkshopMain.Instance.OnUploaded -= CompleteUpload;
+			SteamWorkshopMain.Instance.OnSubscribed -= CompleteSubscription;
+			SteamWorkshopMain.Instance.OnInstalled -= CompleteInstallation;
+			SteamWorkshopMain.Instance.OnUnsubscribed -= CompleteUnsub;
 		}
 	}
 	/// <summary>
@@ -301,7 +307,7 @@ public class SteamWorkshopIntegrationManager : MonoBehaviour
 			currentlySubscribingTo = currentLoadedList.Items[index];
 			go.transform.Find("Subscribe").GetComponentInChildren<UILabel>().text = "sub";
 			isDownloading = true;
-			// Polls until CompleteInstallation or CompleteUnsub clears isDownloading.
+			// Polls until a failed subscription, CompleteInstallation or CompleteUnsub clears isDownloading.
 			StartCoroutine(DownloadProgress(go.GetComponentInChildren<UISlider>()));
 		}
 		else
@@ -324,6 +330,8 @@ public class SteamWorkshopIntegrationManager : MonoBehaviour
 		if(args.IsError)
 		{
 			ShowErrorMessage(args.ErrorMessage);
+			// No installation follows a failed subscription, so the download ends here.
+			isDownloading = false;
 		}
 	}
 	public void CompleteInstallation(WorkshopItemEventArgs args)
@@ -415,6 +423,13 @@ public class SteamWorkshopIntegrationManager : MonoBehaviour
 	public void CompleteUpload(WorkshopItemUpdateEventArgs p_successArgs)
 	{
 		isUploading = false;
+		// A failed upload goes back to the upload panel, so it can be published again.
+		if (p_successArgs.IsError)
+		{
+			ShowErrorMessage(p_successArgs.ErrorMessage);
+			SteamWorkshopManager.instance.ActivatePanel(9);
+			return;
+		}
 		SteamWorkshopManager.instance.ActivatePanel(-1);
 		previewIcon.mainTexture = null;
 		// Shown for 3 s, matching the wait in Success before panel 0 opens.

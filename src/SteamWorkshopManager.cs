@@ -250,7 +250,14 @@ public class SteamWorkshopManager : MonoBehaviour
     public void ReturnToAllMods()
     {
         ActivatePanel(1);
+        string oldName = currentMod.name;
         currentMod.name = modNameInput.value;
+        // A renamed mod's old folder would load as a second mod, so it goes before the mod is saved
+        // under its new name.
+        if (oldName != currentMod.name && oldName != string.Empty && System.IO.Directory.Exists(Application.persistentDataPath + "/" + oldName))
+        {
+            System.IO.Directory.Delete(Application.persistentDataPath + "/" + oldName, true);
+        }
         SaveMod(currentMod);
         RefreshMods();
     }
@@ -1232,11 +1239,11 @@ public class SteamWorkshopManager : MonoBehaviour
     /// <summary>
     /// Reads the inputs of the current type back into the ability and puts it into playersAbilities
     /// at savedSpot, or at the end for a new ability. Convert.ToInt32 throws FormatException on
-    /// empty or non-numeric text, and the method then stops before the ability is put back.
+    /// empty or non-numeric text, and the method then stops before the ability is put back, with
+    /// its editor still open so that the text can be corrected.
     /// </summary>
     public void ReturnFromAbility ()
     {
-        ActivatePanel(2);
         currentAbility.name = abilityNameInput.value;
         currentAbility.resourceCost = Convert.ToInt32(resourceCost.value);
         currentAbility.oneTimeUse = abOneTimeUse.value;
@@ -1283,6 +1290,7 @@ public class SteamWorkshopManager : MonoBehaviour
         {
             currentMod.playersAbilities.Add(currentAbility);
         }
+        ActivatePanel(2);
         RefreshModContent();
     }
 
@@ -1322,7 +1330,8 @@ public class SteamWorkshopManager : MonoBehaviour
         currentEffect.damageAdd = Convert.ToInt32(effectInputs[5].value);
         currentEffect.accuracyAdd = Convert.ToInt32(effectInputs[6].value);
         currentEffect.dodgeAdd = Convert.ToInt32(effectInputs[7].value);
-        currentEffect.name = effectInputs[8].value;
+        // "/" separates the fields of the saved ability or weapon, so it is removed from the name.
+        currentEffect.name = effectInputs[8].value.Replace("/",string.Empty);
         currentEffect.stun = effectStun.value;
         currentEffect.invincibility = effectInv.value;
         currentEffect.oneAtATime = effectone.value;
@@ -2341,9 +2350,9 @@ public class SteamWorkshopManager : MonoBehaviour
         eventInfoSP.SetActive(true);
         actionInfoSp.SetActive(false);
         addResultSP.SetActive(false);
-        createdEvent.availableActions[actionToEdit].baseTexts[0] = actionDescriptionInput.value;
-        createdEvent.availableActions[actionToEdit].successTexts[0] = successTextInput.value;
-        createdEvent.availableActions[actionToEdit].failTexts[0] = failTextInput.value;
+        createdEvent.availableActions[actionToEdit].baseTexts[0] = actionDescriptionInput.value.Replace("/",string.Empty).Replace("+",string.Empty).Replace("|",string.Empty);
+        createdEvent.availableActions[actionToEdit].successTexts[0] = successTextInput.value.Replace("/",string.Empty).Replace("+",string.Empty).Replace("|",string.Empty);
+        createdEvent.availableActions[actionToEdit].failTexts[0] = failTextInput.value.Replace("/",string.Empty).Replace("+",string.Empty).Replace("|",string.Empty);
         createdEvent.availableActions[actionToEdit].successChance= Convert.ToInt32(successChanceInput.value);
         RefreshEvent();
     }
@@ -2763,7 +2772,15 @@ public class SteamWorkshopManager : MonoBehaviour
             {
                 continue;
             }
-            LoadMod(mdirs[i]);
+            // A mod that fails to load is left out of the list, and the mods after it still load.
+            try
+            {
+                LoadMod(mdirs[i]);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
 
         mdirs = System.IO.Directory.GetDirectories(GetSteamworksPath());
@@ -2779,7 +2796,14 @@ public class SteamWorkshopManager : MonoBehaviour
             {
                 continue;
             }
-            LoadSubscribedMod(mdirs[i]);
+            try
+            {
+                LoadSubscribedMod(mdirs[i]);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
 
         RefreshMods();

@@ -1334,8 +1334,6 @@ public class WeaponsModManager : MonoBehaviour {
 			case 2:
 			case 7:
 			case 8:
-			case 9:
-			case 10:
 			case 13:
 			case 19:
 			case 20:
@@ -1346,6 +1344,8 @@ public class WeaponsModManager : MonoBehaviour {
 			case 4:
 			case 5:
 			case 6:
+			case 9:
+			case 10:
 			case 11:
 			case 12:
 			case 16:

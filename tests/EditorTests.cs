@@ -46,6 +46,11 @@ public class EditorTests : GameTest
         Assert.True(File.Exists(Path.Combine(Persistent, "Alpha", "Alpha.xml")));
         Assert.True(Shown(M + "panels/1"));
         Assert.Equal("Alpha", Label(M + "modsParent/0/name"));
+
+        Run("call SteamWorkshopManager EditMod " + M + "modsParent/0", "type " + M + "modNameInput Beta", "call SteamWorkshopManager ReturnToAllMods",
+            "call SteamWorkshopManager LoadData");
+        Assert.Equal(new[] { Path.Combine(Persistent, "Beta") }, Directory.GetDirectories(Persistent));
+        Assert.Null(Scene.Find(M + "modsParent/1"));
     }
 
     [Fact]
@@ -147,7 +152,7 @@ public class EditorTests : GameTest
         Run("call SteamWorkshopManager RemoveApCost", "call SteamWorkshopManager NextAbilityIcon", "call SteamWorkshopManager NextAttackAmount",
             "toggle " + M + "abAttackAddEffect on", "call SteamWorkshopManager AddEffectAbility " + M + "abAttackAddEffect");
         Assert.True(Shown(M + "panels/5"));
-        Run("type " + M + "effectInputs/0 3", "type " + M + "effectInputs/8 Burn", "toggle " + M + "effectStun on", "call SteamWorkshopManager ReturnFromEffect");
+        Run("type " + M + "effectInputs/0 3", "type " + M + "effectInputs/8 Burn/", "toggle " + M + "effectStun on", "call SteamWorkshopManager ReturnFromEffect");
         Assert.True(Shown(M + "panels/4"));
         ModData.AbilityData a = SteamWorkshopManager.instance.currentAbility;
         Run("call SteamWorkshopManager NextAbType", "call SteamWorkshopManager NextSpecEffectAbilityBuffType", "call SteamWorkshopManager NextAbType");
@@ -160,7 +165,9 @@ public class EditorTests : GameTest
         Assert.Equal("Ally", Label(M + "abilityTypeLabel"));
         Assert.True(Shown(M + "abTypesSubPanels/1"));
         Assert.Equal(SteamWorkshopManager.BuffSpecEffectsNames[1], Label(M + "abBuffSpecEffectLabel"));
-        Run("type " + M + "abilityNameInput Heal", "call SteamWorkshopManager ReturnFromAbility");
+        Run("type " + M + "abilityNameInput Heal", "type " + M + "resourceCost", "call SteamWorkshopManager ReturnFromAbility");
+        Assert.True(Shown(M + "panels/4"));
+        Run("type " + M + "resourceCost 0", "call SteamWorkshopManager ReturnFromAbility");
 
         Assert.Equal("Player ability: Heal", Label(M + "modContentParent/0/name"));
         a = SteamWorkshopManager.instance.currentMod.playersAbilities[0];
@@ -267,7 +274,7 @@ public class EditorTests : GameTest
         Assert.Equal(("BattleBanditsOnSpaceship", "Leave"), (Label(M + "successActionGos/0/label"), Label(M + "failActionsGos/0/label")));
         Assert.Equal(("RandomReward", "RemoveMoney", "RandomReward"), (Label(M + "successResultsGos/0/label"), Label(M + "failResultsGos/0/label"), Label(M + "afterBattleResultsGos/0/label")));
 
-        Run("type " + M + "actionDescriptionInput Board the ship", "type " + M + "successChanceInput 60", "call SteamWorkshopManager ReturnFromAction");
+        Run("type " + M + "actionDescriptionInput Board the ship/+|", "type " + M + "successChanceInput 60", "call SteamWorkshopManager ReturnFromAction");
         Assert.True(Shown(M + "eventInfoSP"));
         Assert.Equal("Board the ship", Label(M + "actionsGos/0/label"));
         Run("type " + M + "eventNameInput Ambush", "type " + M + "eventDescriptionInput Pirates/attack", "call SteamWorkshopManager ReturnFromEvent");

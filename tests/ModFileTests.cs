@@ -118,7 +118,7 @@ public class ModFileTests : GameTest
     }
 
     [Fact]
-    public void FieldThatIsNotANumberStopsLoading()
+    public void FieldThatIsNotANumberSkipsOnlyItsPack()
     {
         Start(1);
         ModData bad = new ModData { name = "Bad" };
@@ -130,7 +130,11 @@ public class ModFileTests : GameTest
         SubscribedPack(FullMod("Pack"), "77");
         PlayerPrefs.SetInt("Pack", 1);
 
-        Assert.Empty(LoadedAtGameStart());
+        Assert.Equal("Pack", Assert.Single(LoadedAtGameStart()).name);
         Assert.Contains(UnityEngine.Debug.messages, l => l.StartsWith("FormatException"));
+
+        Run("level 1");
+        Assert.Equal("Pack", Label("SteamWorkshopManager/modsParent/0/name"));
+        Assert.Null(Scene.Find("SteamWorkshopManager/modsParent/1"));
     }
 }

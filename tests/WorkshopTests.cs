@@ -60,6 +60,17 @@ public class WorkshopTests : GameTest
     }
 
     [Fact]
+    public void AFailedUploadGoesBackToTheUploadPanel()
+    {
+        Start(1);
+        OpenUpload("Alpha");
+        File.Delete(Path.Combine(Persistent, "Alpha.jpg"));
+        Run("type " + W + "descriptionInput Better guns", "call SteamWorkshopIntegrationManager OnStartPublishing", "wait 0.1");
+        Assert.True(Shown(M + "panels/9"));
+        Assert.DoesNotContain("Success!", Hud());
+    }
+
+    [Fact]
     public void ShowsTheUploadProgress()
     {
         Start(1);
@@ -155,5 +166,19 @@ public class WorkshopTests : GameTest
         Assert.True(File.Exists(Path.Combine(Directory.GetDirectories(Data).Single(), "A2.xml")));
         Run("call SteamWorkshopIntegrationManager Subscribe " + W + "listItemsParent/0", "wait 2.5");
         Assert.Equal(2, Directory.GetDirectories(Data).Length);
+    }
+
+    [Fact]
+    public void AFailedSubscriptionEndsItsDownload()
+    {
+        Start(1);
+        Publish("A1", "A2");
+        Run("call SteamWorkshopIntegrationManager OpenBrowseWindow");
+        Directory.Delete(Path.Combine(folder, "workshop", "1"), true);
+        Run("call SteamWorkshopIntegrationManager Subscribe " + W + "listItemsParent/0", "wait 0.6");
+        Assert.StartsWith("Unknown workshop item", Hud());
+        Assert.False(Shown(W + "listItemsParent/0/slider"));
+        Run("call SteamWorkshopIntegrationManager Subscribe " + W + "listItemsParent/1", "wait 2.5");
+        Assert.True(File.Exists(Path.Combine(Directory.GetDirectories(Data).Single(), "A2.xml")));
     }
 }

@@ -26,7 +26,10 @@ public class UITexture : UIWidget
 
 public class UIInput : MonoBehaviour
 {
-    public string value = "";
+    private string text = "";
+
+    /// <summary>The typed text; like NGUI's, it is never null, so null sets it empty.</summary>
+    public string value { get { return text; } set { text = value ?? ""; } }
 }
 
 public class UIToggle : MonoBehaviour

@@ -3,6 +3,7 @@
 // record.xml (name, description, votes, favourites, and this user's votes, favourite and
 // subscription). Subscribed items are installed into StandInSettings.WorkshopInstallFolder/<id>/.
 // Results come in a later frame, as Steam's callbacks do; downloads and uploads take two seconds.
+// A failure comes on OnError and, with IsError set, on the result's own event and callback.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -120,7 +121,8 @@ namespace LapinerTools.Steam
             else if (!File.Exists(update.IconPath)) error = "Upload: preview image '" + update.IconPath + "' not found";
             if (error != null)
             {
-                Fail(error, () => callback?.Invoke(new WorkshopItemUpdateEventArgs { IsError = true, ErrorMessage = error, Item = update }));
+                WorkshopItemUpdateEventArgs failed = new WorkshopItemUpdateEventArgs { IsError = true, ErrorMessage = error, Item = update };
+                Fail(error, () => { OnUploaded?.Invoke(failed); callback?.Invoke(failed); });
                 return;
             }
             uploads[update] = new KeyValuePair<float, Action<WorkshopItemUpdateEventArgs>>(Time.time, callback);
@@ -196,7 +198,8 @@ namespace LapinerTools.Steam
             if (record == null)
             {
                 string error = "Unknown workshop item '" + item.Name + "'";
-                Fail(error, () => callback?.Invoke(new WorkshopItemEventArgs { IsError = true, ErrorMessage = error, Item = item }));
+                WorkshopItemEventArgs failed = new WorkshopItemEventArgs { IsError = true, ErrorMessage = error, Item = item };
+                Fail(error, () => { done?.Invoke(failed); callback?.Invoke(failed); });
                 return false;
             }
             change(record);
