@@ -254,9 +254,10 @@ public class SteamWorkshopManager : MonoBehaviour
         currentMod.name = modNameInput.value;
         // A renamed mod's old folder would load as a second mod, so it goes before the mod is saved
         // under its new name.
-        if (oldName != currentMod.name && oldName != string.Empty && System.IO.Directory.Exists(Application.persistentDataPath + "/" + oldName))
+        string oldFolder = Application.persistentDataPath + "/" + oldName;
+        if (oldName != currentMod.name && oldName != string.Empty && System.IO.Directory.Exists(oldFolder))
         {
-            System.IO.Directory.Delete(Application.persistentDataPath + "/" + oldName, true);
+            System.IO.Directory.Delete(oldFolder, true);
         }
         SaveMod(currentMod);
         RefreshMods();
@@ -2350,11 +2351,19 @@ public class SteamWorkshopManager : MonoBehaviour
         eventInfoSP.SetActive(true);
         actionInfoSp.SetActive(false);
         addResultSP.SetActive(false);
-        createdEvent.availableActions[actionToEdit].baseTexts[0] = actionDescriptionInput.value.Replace("/",string.Empty).Replace("+",string.Empty).Replace("|",string.Empty);
-        createdEvent.availableActions[actionToEdit].successTexts[0] = successTextInput.value.Replace("/",string.Empty).Replace("+",string.Empty).Replace("|",string.Empty);
-        createdEvent.availableActions[actionToEdit].failTexts[0] = failTextInput.value.Replace("/",string.Empty).Replace("+",string.Empty).Replace("|",string.Empty);
+        createdEvent.availableActions[actionToEdit].baseTexts[0] = WithoutEventSeparators(actionDescriptionInput.value);
+        createdEvent.availableActions[actionToEdit].successTexts[0] = WithoutEventSeparators(successTextInput.value);
+        createdEvent.availableActions[actionToEdit].failTexts[0] = WithoutEventSeparators(failTextInput.value);
         createdEvent.availableActions[actionToEdit].successChance= Convert.ToInt32(successChanceInput.value);
         RefreshEvent();
+    }
+
+    /// <summary>
+    /// "/", "+" and "|" separate fields in the saved event string, so typed texts lose them.
+    /// </summary>
+    private string WithoutEventSeparators(string text)
+    {
+        return text.Replace("/",string.Empty).Replace("+",string.Empty).Replace("|",string.Empty);
     }
 
     public void ReturnFromEvent ()
@@ -2364,9 +2373,7 @@ public class SteamWorkshopManager : MonoBehaviour
         // and Empty, so a value changed only here is gone after a reload.
         createdEvent.baseChance = 100;
         createdEvent.previewType = BaseEvent.PreviewType.Empty;
-        // "/", "+" and "|" separate fields in the saved event string, so they are removed from the
-        // description before it is stored.
-        createdEvent.mainTexts[0] = eventDescriptionInput.value.Replace("/",string.Empty).Replace("+",string.Empty).Replace("|",string.Empty);
+        createdEvent.mainTexts[0] = WithoutEventSeparators(eventDescriptionInput.value);
         if (savedSpot >= 0)
         {
             currentMod.customEvents.Insert(savedSpot, createdEvent);
