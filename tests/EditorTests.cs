@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The mod editor, level 1 (J1 to J10).</summary>
+/// <summary>The mod editor, level 1.</summary>
 public class EditorTests : GameTest
 {
     const string M = "SteamWorkshopManager/";

@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// The mod file: what the editor's SaveMod writes, ModImplementationManager loads when the game
-/// starts (J15).
+/// starts.
 /// </summary>
 public class ModFileTests : GameTest
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Example;
 using Xunit;
 
-/// <summary>The station scene, level 0 (J16 to J18).</summary>
+/// <summary>The station scene, level 0.</summary>
 public class StationTests : GameTest
 {
     const string S = "WeaponsModManager/";

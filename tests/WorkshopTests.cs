@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The workshop browser and publisher in the mod editor (J11 to J14).</summary>
+/// <summary>The workshop browser and publisher in the mod editor.</summary>
 public class WorkshopTests : GameTest
 {
     const string W = "SteamWorkshopIntegrationManager/";
