@@ -25,7 +25,6 @@ public class SteamWorkshopIntegrationManager : MonoBehaviour
 	private WorkshopItemList currentLoadedList;
 
 
-	protected WWW m_pendingImageDownload;
 	public HUDText errorMessage;
 	private WorkshopItem currentlySubscribingTo;
 	private bool isDownloading;
@@ -102,7 +101,7 @@ public class SteamWorkshopIntegrationManager : MonoBehaviour
 			newItem.name = i.ToString();
 			// Rows step down 110 from y = 290, wrapping every four: index 0 at 290, 3 at -40, 4
 			// back at 290.
-			newItem.transform.localPosition = new Vector3(0, 290f - (Mathf.Repeat ((float)i, 4f) * 110), 0);
+			newItem.transform.localPosition = new Vector3(0, 290f - (Mathf.Repeat (i, 4f) * 110), 0);
 			UILabel itemName = newItem.transform.Find("name").GetComponent<UILabel>();
 			
 			itemName.text = p_itemList.Items[i].Name;
@@ -156,26 +155,24 @@ public class SteamWorkshopIntegrationManager : MonoBehaviour
 		{
 			// A download of its own for each row: rows load together, and one shared field would
 			// leave all but one without their image.
-			WWW m_pendingImageDownload= new WWW(p_URL);
-			yield return m_pendingImageDownload;
-			//if the m_pendingImageDownload is null then we no longer care about it (this is a fix for a bug that otherwise occurs if the object is destroyed)
-			if (m_pendingImageDownload != null)
+			WWW imageDownload= new WWW(p_URL);
+			yield return imageDownload;
+			if (imageDownload != null)
 			{
 				//load complete and no error, then we set our texture
-				if (m_pendingImageDownload.isDone && string.IsNullOrEmpty(m_pendingImageDownload.error))
+				if (imageDownload.isDone && string.IsNullOrEmpty(imageDownload.error))
 				{
 					// The row may have been destroyed by a page change during the download. Unity
 					// then compares the texture as null.
 					if (where != null)
 					{
-						where.mainTexture = m_pendingImageDownload.texture;
+						where.mainTexture = imageDownload.texture;
 					} 
 				}
 				else//error
 				{
-					ShowErrorMessage("SteamWorkshopItemNode: DownloadPreview: could not load preview image at '" + p_URL + "'\n" + m_pendingImageDownload.error);
+					ShowErrorMessage("SteamWorkshopItemNode: DownloadPreview: could not load preview image at '" + p_URL + "'\n" + imageDownload.error);
 				}
-				m_pendingImageDownload = null;
 			}
 		}
 	}
