@@ -22,8 +22,7 @@ public class StationContentRandomization : MonoBehaviour
 			binaryString += (randomizableObjects[i].activeSelf)? "1" : "0";
 			
 		}
-		int decValue = Convert.ToInt32(binaryString, 2);
-		return decValue;
+		return Convert.ToInt32(binaryString, 2);
 	}
 	public void SetObjectsFromSeed(int seedA)
 	{
@@ -49,7 +48,6 @@ public class StationContentRandomization : MonoBehaviour
 		
 		string binaryString = Convert.ToString(seedA, 2);
 		binaryString = binaryString.Remove (0, 1);
-		int difference = randomizableObjects.Length - i;
 		if (i >= binaryString.Length) 
 		{
 			return false;
@@ -65,7 +63,7 @@ public class StationContentRandomization : MonoBehaviour
 			rObj.Add(randomizableObjects[i]);
 		}
 		int minRange = (int)(randomizableObjects.Length * .5f);
-		int maxRange = (int)(randomizableObjects.Length * 1f);
+		int maxRange = randomizableObjects.Length;
 		// The int Range excludes its maximum, so between half (rounded down) and Length - 1
 		// objects are activated. 7 objects give 3 to 6.
 		int rObjToActivate = UnityEngine.Random.Range(minRange, maxRange);
