@@ -279,9 +279,9 @@ public class ModImplementationManager : MonoBehaviour
                     at.icon = lines[9];
                     // Kept parallel to customArmor. Index k belongs to customArmor[k].
                     data.armorAbilities.Add(System.Convert.ToInt32(lines[10]));
-                    // Armour ids start at 10 within each pack. The first custom armour is 10 and
-                    // the second is 11.
-                    at.id = 10 + data.customArmor.Count;
+                    // Armour ids continue after the built-in armour and restart for each pack. With
+                    // 10 built-in armours, the first custom armour is 10 and the second is 11.
+                    at.id = Character.armorData.Length + data.customArmor.Count;
                     data.customArmor.Add(at);
                     break;
                 // Needs at least 11 fields. Here the icon comes first, unlike weapons and armour.
@@ -594,8 +594,8 @@ public class ModImplementationManager : MonoBehaviour
                     at.model = System.Convert.ToInt32(lines[8]);
                     at.icon = lines[9];
                     data.armorAbilities.Add(System.Convert.ToInt32(lines[10]));
-                    // Armour ids start at 10 within each pack, as in LoadMod.
-                    at.id = 10 + data.customArmor.Count;
+                    // Armour ids continue after the built-in armour, as in LoadMod.
+                    at.id = Character.armorData.Length + data.customArmor.Count;
                     data.customArmor.Add(at);
                     break;
                 case "equipment":

@@ -844,13 +844,13 @@ public class SteamWorkshopManager : MonoBehaviour
 
     public void NextPCLassResource ()
     {
-        currentPclass.resourceType = (int)Mathf.Repeat(currentPclass.resourceType + 1, 3);
+        currentPclass.resourceType = (int)Mathf.Repeat(currentPclass.resourceType + 1, resTypes.Length);
         classResourceLabel.text = resTypes[currentPclass.resourceType];
     }
 
     public void PrevPClassResource()
     {
-        currentPclass.resourceType = (int)Mathf.Repeat(currentPclass.resourceType - 1, 3);
+        currentPclass.resourceType = (int)Mathf.Repeat(currentPclass.resourceType - 1, resTypes.Length);
         classResourceLabel.text = resTypes[currentPclass.resourceType];
     }
 
@@ -2610,13 +2610,13 @@ public class SteamWorkshopManager : MonoBehaviour
         {
             // There are 22 result types, one per entry of resultDescriptions. Secondary actions
             // wrap over the 9 names of fixedSecondaryActions.
-            currentResult = (Result)(int)Mathf.Repeat((int)currentResult + 1, 22);
+            currentResult = (Result)(int)Mathf.Repeat((int)currentResult + 1, resultDescriptions.Length);
             resultToAddType.text = currentResult.ToString();
             resultToAddDescr.text = resultDescriptions[(int)currentResult];
         }
         else
         {
-            currentSecAction = (int)Mathf.Repeat(currentSecAction + 1, 9);
+            currentSecAction = (int)Mathf.Repeat(currentSecAction + 1, fixedSecondaryActions.Length);
             resultToAddType.text =fixedSecondaryActions[currentSecAction];
             resultToAddDescr.text =string.Empty;
         }
@@ -2626,13 +2626,13 @@ public class SteamWorkshopManager : MonoBehaviour
     {
         if (addsResult)
         {
-            currentResult =(Result)(int)Mathf.Repeat((int)currentResult - 1, 22);
+            currentResult =(Result)(int)Mathf.Repeat((int)currentResult - 1, resultDescriptions.Length);
             resultToAddType.text = currentResult.ToString();
             resultToAddDescr.text = resultDescriptions[(int)currentResult];
         }
         else
         {
-            currentSecAction = (int)Mathf.Repeat(currentSecAction - 1, 9);
+            currentSecAction = (int)Mathf.Repeat(currentSecAction - 1, fixedSecondaryActions.Length);
             resultToAddType.text = fixedSecondaryActions[currentSecAction];
             resultToAddDescr.text =string.Empty;
         }
@@ -3014,8 +3014,9 @@ public class SteamWorkshopManager : MonoBehaviour
                     armor.model = Convert.ToInt32(dats[8]);
                     armor.icon = dats[9];
                     mod.armorAbilities.Add(Convert.ToInt32(dats[10]));
-                    // Armor ids start at 10 and follow the order of armor items in the file.
-                    armor.id = 10 + mod.customArmor.Count;
+                    // Armor ids continue after the built-in armor and follow the order of armor
+                    // items in the file.
+                    armor.id = Character.armorData.Length + mod.customArmor.Count;
                     mod.customArmor.Add(armor);
                     break;
                 case "equipment":
@@ -3333,7 +3334,7 @@ public class SteamWorkshopManager : MonoBehaviour
                     armor.model = Convert.ToInt32(dats[8]);
                     armor.icon = dats[9];
                     mod.armorAbilities.Add(Convert.ToInt32(dats[10]));
-                    armor.id = 10 + mod.customArmor.Count;
+                    armor.id = Character.armorData.Length + mod.customArmor.Count;
                     mod.customArmor.Add(armor);
                     break;
                 case "equipment":
