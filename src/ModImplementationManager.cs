@@ -228,7 +228,7 @@ public class ModImplementationManager : MonoBehaviour
                             break;
                     }
                     // The accuracy field is a whole percentage. For example, 85 becomes 0.85.
-                    weap.basicAccuracyKoefficent = (float)(System.Convert.ToDouble(System.Convert.ToInt32(lines[5]))/100.0);
+                    weap.basicAccuracyKoefficent = (float)(System.Convert.ToInt32(lines[5]) / 100.0);
                     weap.maxAmmo = System.Convert.ToInt32(lines[6]);
                     data.weapExpRadiuses.Add(System.Convert.ToInt32(lines[7]));
                     data.weapProfiles.Add(wp);
@@ -546,7 +546,7 @@ public class ModImplementationManager : MonoBehaviour
                             weap.projectilesCooldown = 0.3f;
                             break;
                     }
-                    weap.basicAccuracyKoefficent = (float)(System.Convert.ToDouble(System.Convert.ToInt32(lines[5])) / 100.0);
+                    weap.basicAccuracyKoefficent = (float)(System.Convert.ToInt32(lines[5]) / 100.0);
                     weap.maxAmmo = System.Convert.ToInt32(lines[6]);
                     data.weapExpRadiuses.Add(System.Convert.ToInt32(lines[7]));
                     data.weapProfiles.Add(wp);

@@ -2965,7 +2965,7 @@ public class SteamWorkshopManager : MonoBehaviour
                             break;
                     }
                     // The stored whole percentage is divided by 100, so 85 gives 0.85.
-                    weap.basicAccuracyKoefficent = (float)((Convert.ToDouble( Convert.ToInt32(dats[5])))/100);
+                    weap.basicAccuracyKoefficent = (float)(Convert.ToInt32(dats[5]) / 100.0);
                     weap.maxAmmo = Convert.ToInt32(dats[6]);
                     mod.weapExpRadiuses.Add(Convert.ToInt32(dats[7]));
                     mod.weapProfiles.Add(profil);
@@ -3288,7 +3288,7 @@ public class SteamWorkshopManager : MonoBehaviour
                             weap.projectilesCooldown = 0.3f;
                             break;
                     }
-                    weap.basicAccuracyKoefficent = (float)((Convert.ToDouble(Convert.ToInt32(dats[5])))/100f);
+                    weap.basicAccuracyKoefficent = (float)(Convert.ToInt32(dats[5]) / 100.0);
                     weap.maxAmmo = Convert.ToInt32(dats[6]);
                     mod.weapExpRadiuses.Add(Convert.ToInt32(dats[7]));
                     mod.weapProfiles.Add(profil);
