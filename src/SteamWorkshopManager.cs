@@ -2307,8 +2307,7 @@ public class SteamWorkshopManager : MonoBehaviour
     /// </summary>
     public void EditAction (GameObject go)
     {
-        int num = Convert.ToInt32(go.name);
-        actionToEdit = num;
+        actionToEdit = Convert.ToInt32(go.name);
         eventInfoSP.SetActive(false);
         actionInfoSp.SetActive(true);
         addResultSP.SetActive(false);
@@ -3486,8 +3485,7 @@ public class SteamWorkshopManager : MonoBehaviour
             data += mod.playerClasses[i].abilities[5] + "/";
             data += mod.playerClasses[i].abilities[6];
 
-            ModContentData cdata = new ModContentData("soldierClass",mod.playerClasses[i].name,data);
-            cdatalist.Add(cdata);
+            cdatalist.Add(new ModContentData("soldierClass",mod.playerClasses[i].name,data));
         }
 
         for (int i = 0; i < mod.playersAbilities.Count; i++)//abilities
@@ -3525,8 +3523,7 @@ public class SteamWorkshopManager : MonoBehaviour
             data+=(mod.playersAbilities[i].addedEffect.oneAtATime ? "1" : "0")+"/";
             data+=(mod.playersAbilities[i].addedEffect.removedWithDamage ? "1" : "0");
 
-            ModContentData cdata = new ModContentData("soldierAbility", mod.playersAbilities[i].name, data);
-            cdatalist.Add(cdata);
+            cdatalist.Add(new ModContentData("soldierAbility", mod.playersAbilities[i].name, data));
         }
 
         for (int i=0;i<mod.customWeapons.Count;i++)//weapons
@@ -3570,8 +3567,7 @@ public class SteamWorkshopManager : MonoBehaviour
             data +=(mod.weapEffects[i].removedWithDamage?"1":"0")+"/";
             data +=mod.customWeapons[i].icon;
 
-            ModContentData cdata = new ModContentData("weapon", mod.customWeapons[i].name, data);
-            cdatalist.Add(cdata);
+            cdatalist.Add(new ModContentData("weapon", mod.customWeapons[i].name, data));
         }
 
         for (int i=0;i<mod.customArmor.Count;i++)//armor
@@ -3592,8 +3588,7 @@ public class SteamWorkshopManager : MonoBehaviour
             data += mod.customArmor[i].icon + "/";
             data+=mod.armorAbilities[i];
 
-            ModContentData cdata = new ModContentData("armor", mod.customArmor[i].name, data);
-            cdatalist.Add(cdata);
+            cdatalist.Add(new ModContentData("armor", mod.customArmor[i].name, data));
         }
 
         for (int i = 0; i < mod.customEquip.Count; i++)//equipment
@@ -3614,8 +3609,7 @@ public class SteamWorkshopManager : MonoBehaviour
             data += mod.customEquip[i].damagePlus + "/";
             data += mod.customEquip[i].addsAbility;
 
-            ModContentData cdata = new ModContentData("equipment", mod.customEquip[i].name, data);
-            cdatalist.Add(cdata);
+            cdatalist.Add(new ModContentData("equipment", mod.customEquip[i].name, data));
         }
 
         for (int i = 0; i < mod.customEvents.Count; i++)//events
@@ -3674,8 +3668,7 @@ public class SteamWorkshopManager : MonoBehaviour
                 data += "|";
             }
 
-            ModContentData cdata = new ModContentData("event", mod.customEvents[i].name, data);
-            cdatalist.Add(cdata);
+            cdatalist.Add(new ModContentData("event", mod.customEvents[i].name, data));
         }
 
         // The folder and the file both take the mod's name. LoadMod recovers the name by halving
