@@ -762,8 +762,8 @@ public class SteamWorkshopManager : MonoBehaviour
     public void NextAbility (GameObject go)
     {
         int num = Convert.ToInt32(go.name);
-        int mer = Enum.GetNames(typeof(ChosenAction)).Length + currentMod.playersAbilities.Count;
-        currentPclass.abilities[num] = (int)Mathf.Repeat(currentPclass.abilities[num] + 1, mer);
+        int abilityCount = Enum.GetNames(typeof(ChosenAction)).Length + currentMod.playersAbilities.Count;
+        currentPclass.abilities[num] = (int)Mathf.Repeat(currentPclass.abilities[num] + 1, abilityCount);
         if (currentPclass.abilities[num]<Enum.GetNames(typeof(ChosenAction)).Length)
         {
             classabilitiesLabels[num].text = ((ChosenAction)currentPclass.abilities[num]).ToString();
@@ -777,8 +777,8 @@ public class SteamWorkshopManager : MonoBehaviour
     public void PrevAbility(GameObject go)
     {
         int num = Convert.ToInt32(go.name);
-        int mer = Enum.GetNames(typeof(ChosenAction)).Length + currentMod.playersAbilities.Count;
-        currentPclass.abilities[num] = (int)Mathf.Repeat(currentPclass.abilities[num] - 1, mer);
+        int abilityCount = Enum.GetNames(typeof(ChosenAction)).Length + currentMod.playersAbilities.Count;
+        currentPclass.abilities[num] = (int)Mathf.Repeat(currentPclass.abilities[num] - 1, abilityCount);
         if (currentPclass.abilities[num] < Enum.GetNames(typeof(ChosenAction)).Length)
         {
             classabilitiesLabels[num].text = ((ChosenAction)currentPclass.abilities[num]).ToString();
@@ -1879,9 +1879,9 @@ public class SteamWorkshopManager : MonoBehaviour
     /// </summary>
     public void NextArmorAbility()
     {
-        int mer = Enum.GetNames(typeof(ChosenAction)).Length + currentMod.playersAbilities.Count;
+        int abilityCount = Enum.GetNames(typeof(ChosenAction)).Length + currentMod.playersAbilities.Count;
 
-        addsAbility = (int)Mathf.Repeat(addsAbility + 1, mer);
+        addsAbility = (int)Mathf.Repeat(addsAbility + 1, abilityCount);
 
         if (addsAbility < Enum.GetNames(typeof(ChosenAction)).Length)
         {
@@ -1895,9 +1895,9 @@ public class SteamWorkshopManager : MonoBehaviour
 
     public void PrevArmorAbility()
     {
-        int mer = Enum.GetNames(typeof(ChosenAction)).Length + currentMod.playersAbilities.Count;
+        int abilityCount = Enum.GetNames(typeof(ChosenAction)).Length + currentMod.playersAbilities.Count;
 
-        addsAbility = (int)Mathf.Repeat(addsAbility - 1, mer);
+        addsAbility = (int)Mathf.Repeat(addsAbility - 1, abilityCount);
 
         if (addsAbility < Enum.GetNames(typeof(ChosenAction)).Length)
         {
@@ -2083,9 +2083,9 @@ public class SteamWorkshopManager : MonoBehaviour
 
     public void NextEquipmentAbility ()
     {
-        int mer = Enum.GetNames(typeof(ChosenAction)).Length + currentMod.playersAbilities.Count;
+        int abilityCount = Enum.GetNames(typeof(ChosenAction)).Length + currentMod.playersAbilities.Count;
 
-        crCustomEquip.addsAbility = (int)Mathf.Repeat(crCustomEquip.addsAbility + 1, mer);
+        crCustomEquip.addsAbility = (int)Mathf.Repeat(crCustomEquip.addsAbility + 1, abilityCount);
 
         if (crCustomEquip.addsAbility < Enum.GetNames(typeof(ChosenAction)).Length)
         {
@@ -2099,9 +2099,9 @@ public class SteamWorkshopManager : MonoBehaviour
 
     public void PrevEquipmentAbility()
     {
-        int mer = Enum.GetNames(typeof(ChosenAction)).Length + currentMod.playersAbilities.Count;
+        int abilityCount = Enum.GetNames(typeof(ChosenAction)).Length + currentMod.playersAbilities.Count;
 
-        crCustomEquip.addsAbility = (int)Mathf.Repeat(crCustomEquip.addsAbility - 1, mer);
+        crCustomEquip.addsAbility = (int)Mathf.Repeat(crCustomEquip.addsAbility - 1, abilityCount);
 
         if (crCustomEquip.addsAbility < Enum.GetNames(typeof(ChosenAction)).Length)
         {
