@@ -339,65 +339,65 @@ public class ModImplementationManager : MonoBehaviour
                         // base, success and fail texts, 7 success actions, 8 success results, 9
                         // fail actions, 10 fail results, 11 after-battle results. For example:
                         // "1+0+3+2+B+S+F+4.5+6+7+8+9".
-                        string[] t3Line = tLine[i2].Split('+');
-                        tea.returnAction = (t3Line[0]=="1");
-                        tea.battle = System.Convert.ToInt32(t3Line[1]);
-                        tea.possibleMissions = new MissionType[] {(MissionType)System.Convert.ToInt32(t3Line[2])};
-                        tea.possibleEnemies = new EnemiesType[] {(EnemiesType)System.Convert.ToInt32(t3Line[3])};
-                        tea.baseTexts = new string[] {t3Line[4]};
-                        tea.successTexts = new string[] { t3Line[5] };
-                        tea.failTexts = new string[] { t3Line[6] };
+                        string[] actionParts = tLine[i2].Split('+');
+                        tea.returnAction = (actionParts[0]=="1");
+                        tea.battle = System.Convert.ToInt32(actionParts[1]);
+                        tea.possibleMissions = new MissionType[] {(MissionType)System.Convert.ToInt32(actionParts[2])};
+                        tea.possibleEnemies = new EnemiesType[] {(EnemiesType)System.Convert.ToInt32(actionParts[3])};
+                        tea.baseTexts = new string[] {actionParts[4]};
+                        tea.successTexts = new string[] { actionParts[5] };
+                        tea.failTexts = new string[] { actionParts[6] };
                         // Parts are read in the order 7, 9, 8, 10, 11. Each list is assigned
                         // before its buffer is replaced, so the order does not change the result.
-                        string[] t5line = t3Line[7].Split('.');
+                        string[] listParts = actionParts[7].Split('.');
                         tresults = new List<Result>();
                         List<int> tres = new List<int>();
-                        for (int i3 = 0; i3 < t5line.Length; i3++)
+                        for (int i3 = 0; i3 < listParts.Length; i3++)
                         {
-                            if (!string.IsNullOrEmpty(t5line[i3]))
+                            if (!string.IsNullOrEmpty(listParts[i3]))
                             {
-                                tres.Add(System.Convert.ToInt32(t5line[i3]));
+                                tres.Add(System.Convert.ToInt32(listParts[i3]));
                             }
                         }
                         tea.successActions = tres.ToArray();
 
-                        t5line = t3Line[9].Split('.');
+                        listParts = actionParts[9].Split('.');
                         tres = new List<int>();
-                        for (int i3 = 0; i3 < t5line.Length; i3++)
+                        for (int i3 = 0; i3 < listParts.Length; i3++)
                         {
-                            if (!string.IsNullOrEmpty(t5line[i3]))
+                            if (!string.IsNullOrEmpty(listParts[i3]))
                             {
-                                tres.Add(System.Convert.ToInt32(t5line[i3]));
+                                tres.Add(System.Convert.ToInt32(listParts[i3]));
                             }
                         }
                         tea.failActions = tres.ToArray();
-                        t5line = t3Line[8].Split('.');
-                        for (int i3 = 0; i3 < t5line.Length; i3++)
+                        listParts = actionParts[8].Split('.');
+                        for (int i3 = 0; i3 < listParts.Length; i3++)
                         {
-                            if (!string.IsNullOrEmpty(t5line[i3]))
+                            if (!string.IsNullOrEmpty(listParts[i3]))
                             {
-                                tresults.Add((Result)System.Convert.ToInt32(t5line[i3]));
+                                tresults.Add((Result)System.Convert.ToInt32(listParts[i3]));
                             }
                         }
                         tea.successResults = tresults.ToArray();
 
                         tresults = new List<Result>();
-                        t5line = t3Line[10].Split('.');
-                        for (int i3 = 0; i3 < t5line.Length; i3++)
+                        listParts = actionParts[10].Split('.');
+                        for (int i3 = 0; i3 < listParts.Length; i3++)
                         {
-                            if (!string.IsNullOrEmpty(t5line[i3]))
+                            if (!string.IsNullOrEmpty(listParts[i3]))
                             {
-                                tresults.Add((Result)System.Convert.ToInt32(t5line[i3]));
+                                tresults.Add((Result)System.Convert.ToInt32(listParts[i3]));
                             }
                         }
                         tea.failResults = tresults.ToArray();
                         tresults = new List<Result>();
-                        t5line = t3Line[11].Split('.');
-                        for (int i3 = 0; i3 < t5line.Length; i3++)
+                        listParts = actionParts[11].Split('.');
+                        for (int i3 = 0; i3 < listParts.Length; i3++)
                         {
-                            if (!string.IsNullOrEmpty(t5line[i3]))
+                            if (!string.IsNullOrEmpty(listParts[i3]))
                             {
-                                tresults.Add((Result)System.Convert.ToInt32(t5line[i3]));
+                                tresults.Add((Result)System.Convert.ToInt32(listParts[i3]));
                             }
                         }
                         tea.afterBattleResults = tresults.ToArray();
@@ -642,63 +642,63 @@ public class ModImplementationManager : MonoBehaviour
                         eventAction tea = new eventAction();
                         // The name is the segment index, counting skipped empty segments.
                         tea.name = i2.ToString();
-                        string[] t3Line = tLine[i2].Split('+');
-                        tea.returnAction = (t3Line[0] == "1");
-                        tea.battle = System.Convert.ToInt32(t3Line[1]);
-                        tea.possibleMissions = new MissionType[] { (MissionType)System.Convert.ToInt32(t3Line[2]) };
-                        tea.possibleEnemies = new EnemiesType[] { (EnemiesType)System.Convert.ToInt32(t3Line[3]) };
-                        tea.baseTexts = new string[] { t3Line[4] };
-                        tea.successTexts = new string[] { t3Line[5] };
-                        tea.failTexts = new string[] { t3Line[6] };
-                        string[] t5line = t3Line[7].Split('.');
+                        string[] actionParts = tLine[i2].Split('+');
+                        tea.returnAction = (actionParts[0] == "1");
+                        tea.battle = System.Convert.ToInt32(actionParts[1]);
+                        tea.possibleMissions = new MissionType[] { (MissionType)System.Convert.ToInt32(actionParts[2]) };
+                        tea.possibleEnemies = new EnemiesType[] { (EnemiesType)System.Convert.ToInt32(actionParts[3]) };
+                        tea.baseTexts = new string[] { actionParts[4] };
+                        tea.successTexts = new string[] { actionParts[5] };
+                        tea.failTexts = new string[] { actionParts[6] };
+                        string[] listParts = actionParts[7].Split('.');
                         tresults = new List<Result>();
                         List<int> tres = new List<int>();
-                        for (int i3 = 0; i3 < t5line.Length; i3++)
+                        for (int i3 = 0; i3 < listParts.Length; i3++)
                         {
-                            if (!string.IsNullOrEmpty(t5line[i3]))
+                            if (!string.IsNullOrEmpty(listParts[i3]))
                             {
-                                tres.Add(System.Convert.ToInt32(t5line[i3]));
+                                tres.Add(System.Convert.ToInt32(listParts[i3]));
                             }
                         }
                         tea.successActions = tres.ToArray();
 
-                        t5line = t3Line[9].Split('.');
+                        listParts = actionParts[9].Split('.');
                         tres = new List<int>();
-                        for (int i3 = 0; i3 < t5line.Length; i3++)
+                        for (int i3 = 0; i3 < listParts.Length; i3++)
                         {
-                            if (!string.IsNullOrEmpty(t5line[i3]))
+                            if (!string.IsNullOrEmpty(listParts[i3]))
                             {
-                                tres.Add(System.Convert.ToInt32(t5line[i3]));
+                                tres.Add(System.Convert.ToInt32(listParts[i3]));
                             }
                         }
                         tea.failActions = tres.ToArray();
-                        t5line = t3Line[8].Split('.');
-                        for (int i3 = 0; i3 < t5line.Length; i3++)
+                        listParts = actionParts[8].Split('.');
+                        for (int i3 = 0; i3 < listParts.Length; i3++)
                         {
-                            if (!string.IsNullOrEmpty(t5line[i3]))
+                            if (!string.IsNullOrEmpty(listParts[i3]))
                             {
-                                tresults.Add((Result)System.Convert.ToInt32(t5line[i3]));
+                                tresults.Add((Result)System.Convert.ToInt32(listParts[i3]));
                             }
                         }
                         tea.successResults = tresults.ToArray();
 
                         tresults = new List<Result>();
-                        t5line = t3Line[10].Split('.');
-                        for (int i3 = 0; i3 < t5line.Length; i3++)
+                        listParts = actionParts[10].Split('.');
+                        for (int i3 = 0; i3 < listParts.Length; i3++)
                         {
-                            if (!string.IsNullOrEmpty(t5line[i3]))
+                            if (!string.IsNullOrEmpty(listParts[i3]))
                             {
-                                tresults.Add((Result)System.Convert.ToInt32(t5line[i3]));
+                                tresults.Add((Result)System.Convert.ToInt32(listParts[i3]));
                             }
                         }
                         tea.failResults = tresults.ToArray();
                         tresults = new List<Result>();
-                        t5line = t3Line[11].Split('.');
-                        for (int i3 = 0; i3 < t5line.Length; i3++)
+                        listParts = actionParts[11].Split('.');
+                        for (int i3 = 0; i3 < listParts.Length; i3++)
                         {
-                            if (!string.IsNullOrEmpty(t5line[i3]))
+                            if (!string.IsNullOrEmpty(listParts[i3]))
                             {
-                                tresults.Add((Result)System.Convert.ToInt32(t5line[i3]));
+                                tresults.Add((Result)System.Convert.ToInt32(listParts[i3]));
                             }
                         }
                         tea.afterBattleResults = tresults.ToArray();
