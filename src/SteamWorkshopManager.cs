@@ -2863,7 +2863,7 @@ public class SteamWorkshopManager : MonoBehaviour
             // Each item's data string is split on "/" and read by position, using the layouts
             // listed in SaveMod. Items with an unknown contentType are ignored. A missing field
             // throws IndexOutOfRangeException and a non-numeric one throws FormatException, and
-            // either ends the whole load.
+            // either leaves this mod out of the list.
             string[] dats = content[i].data.Split('/');
 
             switch (content[i].contentType)
