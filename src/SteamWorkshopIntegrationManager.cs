@@ -157,22 +157,19 @@ public class SteamWorkshopIntegrationManager : MonoBehaviour
 			// leave all but one without their image.
 			WWW imageDownload= new WWW(p_URL);
 			yield return imageDownload;
-			if (imageDownload != null)
+			//load complete and no error, then we set our texture
+			if (imageDownload.isDone && string.IsNullOrEmpty(imageDownload.error))
 			{
-				//load complete and no error, then we set our texture
-				if (imageDownload.isDone && string.IsNullOrEmpty(imageDownload.error))
+				// The row may have been destroyed by a page change during the download. Unity
+				// then compares the texture as null.
+				if (where != null)
 				{
-					// The row may have been destroyed by a page change during the download. Unity
-					// then compares the texture as null.
-					if (where != null)
-					{
-						where.mainTexture = imageDownload.texture;
-					} 
-				}
-				else//error
-				{
-					ShowErrorMessage("SteamWorkshopItemNode: DownloadPreview: could not load preview image at '" + p_URL + "'\n" + imageDownload.error);
-				}
+					where.mainTexture = imageDownload.texture;
+				} 
+			}
+			else//error
+			{
+				ShowErrorMessage("SteamWorkshopItemNode: DownloadPreview: could not load preview image at '" + p_URL + "'\n" + imageDownload.error);
 			}
 		}
 	}
